@@ -585,6 +585,7 @@ namespace FlashSynchronizer
                     ea.FilesFailed = options.FilesFailed;
                     ea.FilesDeleted = options.FilesDeleted;
                     ea.FilesCopied = options.FilesCopied;
+                    ea.Aborted = options.Aborted;
                     ea.Message = "";
                     ea.Progress = 100;
                     ea.Reason = ErrorReasons.NoError;
