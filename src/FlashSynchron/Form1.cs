@@ -121,7 +121,6 @@ namespace FlashSynchron
 
         private void folder_Completed(object sender, SynchronizedFolderEventArgs e)
         {
-            progressBar1.Value = 100;
             labelStatus.Text = (e.Aborted ? "Aborted. " : "Done. ") + e.FilesCopied + " copied, " + e.FilesDeleted + " deleted, " +
                                e.FilesSkipped + " skipped, " + e.FilesFailed + " failed.";
             if (!e.Aborted)
