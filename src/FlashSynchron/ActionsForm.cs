@@ -90,8 +90,8 @@ namespace FlashSynchron
                 }
             }
 
-            // Cancel tells the caller not to run the actions. SkipItems stays empty because only
-            // buttonRun fills it.
+            // Cancel tells the caller not to run the actions. SkipItems holds only the rows whose
+            // file was deleted, because only buttonRun adds the unchecked ones.
             this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
@@ -271,9 +271,9 @@ namespace FlashSynchron
         }
 
         /// <summary>
-        /// Returns true only when the source file was sent to the recycle bin. Folder actions, an
-        /// empty path, a missing file or a declined prompt return false. The target side is never
-        /// touched.
+        /// Returns true only when the source file was sent to the recycle bin, and then adds both
+        /// paths to SkipItems, so the action is not run. Folder actions, an empty path, a missing
+        /// file or a declined prompt return false. The target side is never touched.
         /// </summary>
         private bool DeleteSourceFile(FlashSynchronizer.SynchronizedFolder.ActionInfo info, bool askUser)
         {
@@ -318,6 +318,9 @@ namespace FlashSynchron
                                                                        Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs,
                                                                        Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin);
                     ret = true;
+                    this.SkipItems.Add(path);
+                    if (info.TargetPath.Length > 0)
+                        this.SkipItems.Add(info.TargetPath);
                 }
                 catch (Exception ex)
                 {

@@ -73,6 +73,22 @@ namespace FlashSynchron.Tests
                 Assert.Equal(DialogResult.Cancel, form.DialogResult);
                 Assert.Empty(form.SkipItems);
             }
+
+            using (Folders f = new Folders())
+            using (ActionsForm form = new ActionsForm())
+            {
+                SynchronizedFolder.ActionInfo deleted = new SynchronizedFolder.ActionInfo { ActionToDo = SynchronizedFolder.ActionInfo.Action.Overwrite,
+                    SourcePath = f.Write(f.S("deleted.txt"), "source"), TargetPath = f.Write(f.T("deleted.txt"), "target"), FileName = "deleted.txt" };
+                form.ListOfActions = new ArrayList { new List<SynchronizedFolder.ActionInfo> { deleted } };
+                form.Show();
+                Find<ListView>(form, "objectListView1").Items[0].Selected = true;
+                AnswerDialogs(dialog => dialog.DialogResult = DialogResult.Yes);
+                Find<Button>(form, "buttonDelete").PerformClick();
+                Find<Button>(form, "buttonRun").PerformClick();
+
+                Assert.False(File.Exists(deleted.SourcePath));
+                Assert.Equal(new[] { deleted.SourcePath, deleted.TargetPath }, form.SkipItems);
+            }
         }
 
         [Fact]
