@@ -40,7 +40,7 @@ namespace FlashSynchronizer
 
         /// <summary>
         /// This object carries the settings in and the counters and planned actions out. It is
-        /// reused, so each run resets most counters at its start.
+        /// reused, so each run resets its counters at its start.
         /// </summary>
         public class SynchronizeOptions
         {
@@ -60,8 +60,7 @@ namespace FlashSynchronizer
             public System.Collections.Generic.List<string> ExcludeMasks;
 
             /// <summary>
-            /// These are results filled in by a run. FilesDeleted is reset by SynchronizeFile but
-            /// not by Synchronize, so it adds up across runs on the same options.
+            /// These are results filled in by a run. Each run resets them at its start.
             /// </summary>
             public bool Aborted = false;
             public int FilesCopied = 0;
@@ -149,7 +148,7 @@ namespace FlashSynchronizer
         private int mMaxFiles;
         private int mProgress;
         private BackgroundWorker worker;
-        private bool doingBackground;
+        private volatile bool doingBackground;
         private System.Threading.AutoResetEvent mEvent;
         private ErrorActions mBackgroundAction;
         private int mLastReportedProgress = -1;
@@ -211,6 +210,7 @@ namespace FlashSynchronizer
             mProgress = 0;
 
             options.FilesCopied = 0;
+            options.FilesDeleted = 0;
             options.FilesFailed = 0;
             options.FilesProcessed = 0;
             options.FilesSkipped = 0;
@@ -276,8 +276,9 @@ namespace FlashSynchronizer
             }
             catch (SynchronizeFailedException)
             {
+                // no answer is pending now, so the next run's first error waits for its own
                 if (doingBackground)
-                    mEvent.Set();
+                    mEvent.Reset();
                 options.Aborted = true;
             }
 
@@ -482,7 +483,7 @@ namespace FlashSynchronizer
                         {
                             label = line.Trim();
                             int pos = label.IndexOf("label=");
-                            label = line.Substring(pos + 6);
+                            label = label.Substring(pos + 6);
                             return label;
                         }
                     }
@@ -541,8 +542,9 @@ namespace FlashSynchronizer
         }
 
         /// <summary>
-        /// RunWorkerAsync throws if the worker is busy. The flag is set after it returns, so that
-        /// check comes first.
+        /// RunWorkerAsync throws if the worker is busy, and a busy worker always has the flag set,
+        /// so that check comes first. The flag is set before the worker starts, so the run's first
+        /// reports already go through the worker.
         /// </summary>
         public void SynchronizeInBackground(SynchronizeOptions options)
         {
@@ -550,10 +552,10 @@ namespace FlashSynchronizer
             {
                 throw new System.Exception("Synchronization is in progress.");
             }
-            worker.RunWorkerAsync(options);
             // Cleared only in worker_RunWorkerCompleted, which runs after DoWork ends, including
             // after an abort.
             doingBackground = true;
+            worker.RunWorkerAsync(options);
         }
 
         private void worker_DoWork(object sender, DoWorkEventArgs e)
@@ -565,7 +567,16 @@ namespace FlashSynchronizer
             {
                 return;
             }
-            Synchronize(ref options, true);
+            try
+            {
+                Synchronize(ref options, true);
+            }
+            catch (Exception)
+            {
+                // Any other exception, such as an IO error while counting files, ends the run as
+                // aborted, so Completed is still raised and the next run is accepted.
+                options.Aborted = true;
+            }
             e.Result = options;
         }
 
@@ -966,24 +977,30 @@ namespace FlashSynchronizer
             // copied with File.Copy. The whole file is held in memory at once.
             if ((System.IO.File.GetAttributes(sourceFile) & System.IO.FileAttributes.Encrypted) == System.IO.FileAttributes.Encrypted)
             {
-                System.IO.FileStream targetStream = System.IO.File.Create(targetFile);
-                byte[] sourceBytes = System.IO.File.ReadAllBytes(sourceFile);
-                targetStream.Write(sourceBytes, 0, sourceBytes.Length);
-                targetStream.Close();
+                using (System.IO.FileStream targetStream = System.IO.File.Create(targetFile))
+                {
+                    byte[] sourceBytes = System.IO.File.ReadAllBytes(sourceFile);
+                    targetStream.Write(sourceBytes, 0, sourceBytes.Length);
+                    targetStream.Close();
+                }
             }
             else
             {
                 File.Copy(sourceFile, targetFile, true);
             }
 
-            // Clearing the source archive flag after a copy marks it as synchronized. The flag
-            // comes back when the file is next written.
+            // Clearing the archive flags of the source and of its fresh copy after a copy marks
+            // both as synchronized. A flag comes back when its file is next written.
             if (options.UseArchiveAttribute)
             {
                 if ((System.IO.File.GetAttributes(sourceFile) & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive)
                 {
                     // XOR clears the flag here only because the test above proved it is set.
                     System.IO.File.SetAttributes(sourceFile, System.IO.File.GetAttributes(sourceFile) ^ System.IO.FileAttributes.Archive);
+                }
+                if ((System.IO.File.GetAttributes(targetFile) & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive)
+                {
+                    System.IO.File.SetAttributes(targetFile, System.IO.File.GetAttributes(targetFile) ^ System.IO.FileAttributes.Archive);
                 }
             }
         }
@@ -1133,14 +1150,15 @@ namespace FlashSynchronizer
                             action.FileName = Path.GetFileName(file);
                             options.Actions.Add(action);
                             // result2 marks that this file already has an action logged, so the
-                            // Overwrite entry at the end is not added as well.
+                            // New or Overwrite entry at the end is not added as well.
                             result2 = true;
                         }
                         else
                         {
-                            if (IDel && !PerformIntellidentDelete(ref options, file, false))
+                            // a failed move is already counted by ProcessError
+                            if (IDel)
                             {
-                                options.FilesFailed++;
+                                PerformIntellidentDelete(ref options, file, false);
                             }
                         }
                     }
@@ -1210,10 +1228,10 @@ namespace FlashSynchronizer
                 if (result == true && result2 == false)
                 {
                     ActionInfo action = new ActionInfo();
-                    action.ActionToDo = ActionInfo.Action.Overwrite;
+                    action.ActionToDo = targetExists ? ActionInfo.Action.Overwrite : ActionInfo.Action.New;
                     action.SourcePath = file;
                     action.TargetPath = targetPath;
-                    action.TargetModified = File.GetLastWriteTime(targetPath);
+                    action.TargetModified = targetExists ? File.GetLastWriteTime(targetPath) : DateTime.MinValue;
                     action.SourceModified = File.GetLastWriteTime(file);
                     action.FileName = Path.GetFileName(file);
                     options.Actions.Add(action);
@@ -1272,6 +1290,8 @@ namespace FlashSynchronizer
                 options.FilesProcessed++;
 
                 mProgress = (int)Math.Round((double)((float)options.FilesProcessed / (float)mMaxFiles * 100));
+                if (mProgress > 100)
+                    mProgress = 100;
                 if (mLastReportedProgress == -1 || mProgress - mLastReportedProgress > 0)
                 {
                     mLastReportedProgress = mProgress;

@@ -193,6 +193,13 @@ namespace FlashSynchron.Tests
                     Options unhandled = new Options { Mode = Mode.OverwriteAll, FailOnAnyError = true };
                     f.Run(unhandled);
                     Assert.True(unhandled.Aborted);
+
+                    // in the background each error waits for its own answer, also after an aborted run
+                    SynchronizedFolder background = new SynchronizedFolder(f.Source, f.Target);
+                    background.Error += (s, e) => e.ActionToTake = answer;
+                    Assert.True(RunInBackground(background, new Options { Mode = Mode.OverwriteAll }, new SynchronizationContext()).Aborted);
+                    answer = SynchronizedFolder.ErrorActions.Skip;
+                    Assert.False(RunInBackground(background, new Options { Mode = Mode.OverwriteAll }, new SynchronizationContext()).Aborted);
                 }
             }
         }
@@ -205,35 +212,47 @@ namespace FlashSynchron.Tests
                 for (int i = 0; i < 3; i++)
                     f.Write(f.S(i + ".txt"), "source");
 
-                SynchronizedFolderEventArgs done = RunInBackground(f, false);
+                SynchronizedFolder folder = new SynchronizedFolder(f.Source, f.Target);
+                SynchronizedFolderEventArgs done = RunInBackground(folder, new Options(), new InlineContext());
                 Assert.Equal(3, done.FilesCopied);
                 Assert.False(done.Aborted);
 
                 Directory.Delete(f.Target, true);
-                SynchronizedFolderEventArgs aborted = RunInBackground(f, true);
+                folder.Progress += (s, e) => e.ActionToTake = SynchronizedFolder.ErrorActions.Abort;
+                SynchronizedFolderEventArgs aborted = RunInBackground(folder, new Options(), new InlineContext());
                 Assert.True(aborted.Aborted);
                 Assert.True(aborted.FilesCopied < 3);
+
+                // an IO exception (the source is a file) ends the run as aborted, and the next run is taken
+                SynchronizedFolder fileAsSource = new SynchronizedFolder(f.S("0.txt"), f.Target);
+                Assert.True(RunInBackground(fileAsSource, new Options(), new InlineContext()).Aborted);
+                Assert.True(RunInBackground(fileAsSource, new Options(), new InlineContext()).Aborted);
             }
         }
 
-        private static SynchronizedFolderEventArgs RunInBackground(Folders f, bool abort)
+        private static SynchronizedFolderEventArgs RunInBackground(SynchronizedFolder folder, Options options, SynchronizationContext context)
         {
-            SynchronizedFolder folder = new SynchronizedFolder(f.Source, f.Target);
             SynchronizedFolderEventArgs result = null;
             ManualResetEvent completed = new ManualResetEvent(false);
-            folder.Progress += (s, e) => { if (abort) e.ActionToTake = SynchronizedFolder.ErrorActions.Abort; };
-            folder.Completed += (s, e) => { result = e; completed.Set(); };
+            SynchronizedFolderEventHandler done = (s, e) => { result = e; completed.Set(); };
+            folder.Completed += done;
             SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new InlineContext());
+            SynchronizationContext.SetSynchronizationContext(context);
             try
             {
-                folder.SynchronizeInBackground(new Options());
+                // the last run's Completed handler may still be returning
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    try { folder.SynchronizeInBackground(options); return true; }
+                    catch (System.Exception) { return false; }
+                }, 5000));
             }
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(previous);
             }
             Assert.True(completed.WaitOne(30000));
+            folder.Completed -= done;
             return result;
         }
 
