@@ -237,10 +237,10 @@ namespace FlashSynchron
                 // delete all
                 foreach (ListViewItem lvi in selected)
                 {
-                    BrightIdeasSoftware.OLVListItem info = lvi as BrightIdeasSoftware.OLVListItem;
-                    if (info != null)
+                    BrightIdeasSoftware.OLVListItem item = lvi as BrightIdeasSoftware.OLVListItem;
+                    if (item != null)
                     {
-                        FlashSynchronizer.SynchronizedFolder.ActionInfo ai = info.RowObject as FlashSynchronizer.SynchronizedFolder.ActionInfo;
+                        FlashSynchronizer.SynchronizedFolder.ActionInfo ai = item.RowObject as FlashSynchronizer.SynchronizedFolder.ActionInfo;
                         if (ai != null)
                         {
                             // Passing false skips the per-file prompt and the folder notice. A
@@ -260,8 +260,8 @@ namespace FlashSynchron
                 if (selected.Count == 0)
                     return;
                 
-                BrightIdeasSoftware.OLVListItem info = selected[0] as BrightIdeasSoftware.OLVListItem;
-                FlashSynchronizer.SynchronizedFolder.ActionInfo ai = info.RowObject as FlashSynchronizer.SynchronizedFolder.ActionInfo;
+                BrightIdeasSoftware.OLVListItem item = selected[0] as BrightIdeasSoftware.OLVListItem;
+                FlashSynchronizer.SynchronizedFolder.ActionInfo ai = item.RowObject as FlashSynchronizer.SynchronizedFolder.ActionInfo;
                 bool deleted = this.DeleteSourceFile(ai, true);
                 if (deleted)
                 {
@@ -353,10 +353,10 @@ namespace FlashSynchron
 
             foreach (ListViewItem lvi in selected)
             {
-                BrightIdeasSoftware.OLVListItem info = lvi as BrightIdeasSoftware.OLVListItem;
-                if (info != null)
+                BrightIdeasSoftware.OLVListItem item = lvi as BrightIdeasSoftware.OLVListItem;
+                if (item != null)
                 {
-                    FlashSynchronizer.SynchronizedFolder.ActionInfo ai = info.RowObject as FlashSynchronizer.SynchronizedFolder.ActionInfo;
+                    FlashSynchronizer.SynchronizedFolder.ActionInfo ai = item.RowObject as FlashSynchronizer.SynchronizedFolder.ActionInfo;
                     if (ai != null)
                     {
                         // Two paths are stored per row, so count is the number of rows and the

@@ -34,11 +34,11 @@ namespace FlashSynchron
 			{
 				// CreateText overwrites any existing file with one item per line. IO errors return
 				// false instead of throwing.
-				using (StreamWriter mStream = File.CreateText(mPath))
+				using (StreamWriter stream = File.CreateText(mPath))
 				{
 					foreach (string item in mItems)
 					{
-						mStream.WriteLine(item);
+						stream.WriteLine(item);
 					}
 				}
 			}
@@ -58,11 +58,11 @@ namespace FlashSynchron
             {
                 // AppendText creates a missing file and writes after the existing lines without
                 // checking for duplicates.
-                using (StreamWriter mStream = File.AppendText(mPath))
+                using (StreamWriter stream = File.AppendText(mPath))
                 {
                     foreach (string item in mItems)
                     {
-                        mStream.WriteLine(item);
+                        stream.WriteLine(item);
                     }
                 }
             }

@@ -497,37 +497,37 @@ namespace FlashSynchronizer
             return "";
         }
 
-        public static string GetSizeString(long p)
+        public static string GetSizeString(long bytes)
         {
-            string t = "";
-            decimal p2 = 0;
+            string unit = "";
+            decimal amount = 0;
             // The thresholds are strict, so exactly 1024 bytes still shows in the smallest unit.
             // Rounding is to even: 1536 bytes is 1.5 KB and shows "2 KB", while 2560 bytes is 2.5
             // KB and shows "2 KB".
-            if (p > 1024 * 1024 * 1024)
+            if (bytes > 1024 * 1024 * 1024)
             {
-                t = "GB";
-                p2 = (decimal)p / (1024 * 1024 * 1024);
+                unit = "GB";
+                amount = (decimal)bytes / (1024 * 1024 * 1024);
             }
-            else if (p > 1024 * 1024)
+            else if (bytes > 1024 * 1024)
             {
-                t = "MB";
-                p2 = (decimal)p / (1024 * 1024);
+                unit = "MB";
+                amount = (decimal)bytes / (1024 * 1024);
             }
-            else if (p > 1024)
+            else if (bytes > 1024)
             {
-                t = "KB";
-                p2 = (decimal)p / 1024;
+                unit = "KB";
+                amount = (decimal)bytes / 1024;
             }
             else
             {
-                t = "bites";
-                p2 = p;
+                unit = "bites";
+                amount = bytes;
             }
 
-            p2 = Math.Round(p2, 0);
+            amount = Math.Round(amount, 0);
 
-            string size = p2.ToString() + " " + t;
+            string size = amount.ToString() + " " + unit;
             return size;
         }
 
@@ -756,7 +756,7 @@ namespace FlashSynchronizer
                         {
                             // folderName is the source folder, and it is moved away whole, so
                             // nothing below it is synchronized.
-                            PerformIntellidentDelete(ref options, folderName, true);
+                            PerformIntelligentDelete(ref options, folderName, true);
                             return;
                         }
                     }
@@ -1006,7 +1006,7 @@ namespace FlashSynchronizer
         }
 
 
-        private bool PerformIntellidentDelete(ref SynchronizeOptions options, string path, bool isFolder)
+        private bool PerformIntelligentDelete(ref SynchronizeOptions options, string path, bool isFolder)
         {
             // Removed items go to a hidden folder at the root of the same drive. A move then stays
             // on one volume.
@@ -1094,7 +1094,7 @@ namespace FlashSynchronizer
         private bool wShouldCopyFile(ref SynchronizeOptions options, string targetPath, string file, bool datesDifferent, bool sourceNewer, bool archiveSource, bool archiveTarget, bool targetExists)
         {
             bool result = false;
-            bool result2 = false;
+            bool actionLogged = false;
 
             // Skip items are compared as exact full paths, and exclude masks as substrings. Either
             // stops the file before any mode logic, and nothing is logged.
@@ -1149,16 +1149,15 @@ namespace FlashSynchronizer
                             action.SourceModified = File.GetLastWriteTime(file);
                             action.FileName = Path.GetFileName(file);
                             options.Actions.Add(action);
-                            // result2 marks that this file already has an action logged, so the
-                            // New or Overwrite entry at the end is not added as well.
-                            result2 = true;
+                            // so the New or Overwrite entry at the end is not added as well
+                            actionLogged = true;
                         }
                         else
                         {
                             // a failed move is already counted by ProcessError
                             if (IDel)
                             {
-                                PerformIntellidentDelete(ref options, file, false);
+                                PerformIntelligentDelete(ref options, file, false);
                             }
                         }
                     }
@@ -1225,7 +1224,7 @@ namespace FlashSynchronizer
             if (options.StatsOnly == true)
             {
                 // check if file was added or overwritten
-                if (result == true && result2 == false)
+                if (result == true && actionLogged == false)
                 {
                     ActionInfo action = new ActionInfo();
                     action.ActionToDo = targetExists ? ActionInfo.Action.Overwrite : ActionInfo.Action.New;
