@@ -307,7 +307,6 @@ namespace FlashSynchronizer
             options.Aborted = false;
             options.DoIntelligentDelete = false;
 
-            string sourceFile = sourcePath;
             bool differ = false;
             bool sourceIsNewer = false;
             bool archiveSource = false;
@@ -315,7 +314,7 @@ namespace FlashSynchronizer
             bool bTargetExists = System.IO.File.Exists(targetPath);
             bool bCopy = false;
 
-            System.DateTime sourceDate = System.IO.File.GetLastWriteTime(sourceFile);
+            System.DateTime sourceDate = System.IO.File.GetLastWriteTime(sourcePath);
 
             if (bTargetExists)
             {
@@ -371,7 +370,7 @@ namespace FlashSynchronizer
 
             if (options.UseArchiveAttribute)
             {
-                if ((System.IO.File.GetAttributes(sourceFile) & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive)
+                if ((System.IO.File.GetAttributes(sourcePath) & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive)
                 {
                     archiveSource = true;
                 }
@@ -404,7 +403,7 @@ namespace FlashSynchronizer
 
             try
             {
-                bCopy = wShouldCopyFile(ref options, targetPath, sourceFile, differ, sourceIsNewer, archiveSource, archiveTarget, bTargetExists);
+                bCopy = wShouldCopyFile(ref options, targetPath, sourcePath, differ, sourceIsNewer, archiveSource, archiveTarget, bTargetExists);
             }
             catch (SynchronizeFailedException)
             {
@@ -417,9 +416,9 @@ namespace FlashSynchronizer
                 {
                     if (options.StatsOnly == false)
                     {
-                        wDoFileCopy(options, targetPath, sourceFile);
+                        wDoFileCopy(options, targetPath, sourcePath);
                         System.IO.File.SetLastWriteTime(targetPath, sourceDate);
-                        System.IO.File.SetCreationTime(targetPath, System.IO.File.GetCreationTime(sourceFile));
+                        System.IO.File.SetCreationTime(targetPath, System.IO.File.GetCreationTime(sourcePath));
                     }
                     options.FilesCopied++;
                 }
@@ -527,8 +526,7 @@ namespace FlashSynchronizer
 
             amount = Math.Round(amount, 0);
 
-            string size = amount.ToString() + " " + unit;
-            return size;
+            return amount.ToString() + " " + unit;
         }
 
         private void InitializeBackgroundWorker()
@@ -789,7 +787,7 @@ namespace FlashSynchronizer
                 // The percentage is FilesProcessed over the precomputed total, rounded. Example:
                 // 150 of 400 gives 38. It is capped at 100 because the count can exceed the
                 // estimate.
-                mProgress = (int)Math.Round((double)((float)options.FilesProcessed / (float)mMaxFiles * 100));
+                mProgress = (int)Math.Round((float)options.FilesProcessed / mMaxFiles * 100);
                 if (mProgress > 100)
                     mProgress = 100;
 
@@ -802,8 +800,7 @@ namespace FlashSynchronizer
                     SynchronizedFolderEventHandler progressHandler = Progress;
                     if (progressHandler != null)
                     {
-                        bool tempResult = ReportProgress(progressHandler, ref options, file, targetFile);
-                        if (tempResult == false)
+                        if (ReportProgress(progressHandler, ref options, file, targetFile) == false)
                         {
                             ProcessFileAction(ErrorActions.Abort);
                         }
@@ -1288,7 +1285,7 @@ namespace FlashSynchronizer
 
                 options.FilesProcessed++;
 
-                mProgress = (int)Math.Round((double)((float)options.FilesProcessed / (float)mMaxFiles * 100));
+                mProgress = (int)Math.Round((float)options.FilesProcessed / mMaxFiles * 100);
                 if (mProgress > 100)
                     mProgress = 100;
                 if (mLastReportedProgress == -1 || mProgress - mLastReportedProgress > 0)
@@ -1298,8 +1295,7 @@ namespace FlashSynchronizer
                     SynchronizedFolderEventHandler progressHandler = Progress;
                     if (progressHandler != null)
                     {
-                        bool tempResult = ReportProgress(progressHandler, ref options, file, sourceFile);
-                        if (tempResult == false)
+                        if (ReportProgress(progressHandler, ref options, file, sourceFile) == false)
                         {
                             ProcessFileAction(ErrorActions.Abort);
                         }
@@ -1476,7 +1472,7 @@ namespace FlashSynchronizer
                 // This truncates the percentage, while the walk itself rounds. Example: 149 of 400
                 // is reported here as 37, while the walk reports 37 too, but 150 of 400 gives 37
                 // here and 38 in the walk.
-                ea.Progress = (int)((float)options.FilesProcessed / (float)mMaxFiles * 100);
+                ea.Progress = (int)((float)options.FilesProcessed / mMaxFiles * 100);
                 ea.FilesTotal = mMaxFiles;
                 ea.FilesProcessed = options.FilesProcessed;
                 ea.FilesDeleted = options.FilesDeleted;
